@@ -58,6 +58,10 @@ public class TongueRendererSimple : MonoBehaviour {
 		return GetComponentInParent<Kisser>();
 	}
 
+	public GameObject[] GetSegments () {
+		return segments;
+	}
+
 	public void SetBlock (float amount) {
 		blockTarget = Mathf.Clamp(amount, 0, 1);
 	}
