@@ -28,7 +28,7 @@ public class TongueRendererSimple : MonoBehaviour {
 	void Start () {
 		InitializeSegments();
 
-		previousPosition = transform.position;
+		previousPosition = GetKisser().transform.InverseTransformPoint(transform.position);
 	}
 
 	void InitializeSegments () {
