@@ -37,9 +37,9 @@ public class TongueRendererSimple : MonoBehaviour {
 		for( int i = 0; i < numSegments; i++ ) {
 			var segment = Instantiate(template) as GameObject;
 
-			var ct = segment.GetComponentInChildren<TongueCollider>();
-			ct.tongue = GetTongue();
-			ct.kisser = GetKisser();
+			var tongueCollider = segment.GetComponentInChildren<TongueCollider>();
+			tongueCollider.tongue = GetTongue();
+			tongueCollider.kisser = GetKisser();
 
 			list.Add(segment);
 		}
@@ -124,7 +124,7 @@ public class TongueRendererSimple : MonoBehaviour {
 	void UpdateVelocity  () {
 		// Movement is measured in the Kisser's local space, so moving the Kisser along with the
 		// tongue adds no wiggle.
-		var inverse = GetKisser().transform.InverseTransformPoint(transform.position);
+		var localPosition = GetKisser().transform.InverseTransformPoint(transform.position);
 
 		// Damping runs before the new movement is added, so a stop fades the wiggle over a few
 		// frames.
@@ -132,8 +132,8 @@ public class TongueRendererSimple : MonoBehaviour {
 		horizontalVelocity -= horizontalVelocity * 0.5f * Time.deltaTime * 2;
 
 
-		verticalVelocity += (inverse.y - previousPosition.y) / 3;
-		horizontalVelocity += (inverse.x - previousPosition.x) * -1;
+		verticalVelocity += (localPosition.y - previousPosition.y) / 3;
+		horizontalVelocity += (localPosition.x - previousPosition.x) * -1;
 
 
 
@@ -141,7 +141,7 @@ public class TongueRendererSimple : MonoBehaviour {
 		// The asymmetric range lets movement one way wiggle harder than the other.
 		horizontalVelocity = Mathf.Clamp (horizontalVelocity, -0.025f, 0.1f);
 
-		previousPosition = inverse;
+		previousPosition = localPosition;
 	}
 
 	void UpdateBlockWiggle () {
