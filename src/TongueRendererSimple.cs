@@ -35,7 +35,7 @@ public class TongueRendererSimple : MonoBehaviour {
 
 		var list = new List<GameObject>();
 		for( int i = 0; i < numSegments; i++ ) {
-			var segment = Instantiate(template) as GameObject;
+			var segment = Instantiate(template);
 
 			var tongueCollider = segment.GetComponentInChildren<TongueCollider>();
 			tongueCollider.tongue = GetTongue();
