@@ -69,18 +69,18 @@ public class Program {
 		Input.mouseDown = Input.mouseHeld = Input.mouseUp = false;
 		Input.keysDown.Clear();
 		foreach (var part in line.Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)) {
-			var w = part.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			var n = w.Skip(w[0] == "touch" ? 3 : 2).Select(float.Parse).ToArray();
-			if (w[0] == "space") {
+			var words = part.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			var numbers = words.Skip(words[0] == "touch" ? 3 : 2).Select(float.Parse).ToArray();
+			if (words[0] == "space") {
 				Input.keysDown.Add("space");
-			} else if (w[0] == "mouse") {
-				Input.mousePosition = new Vector3(n[0], n[1], 0);
-				Input.mouseDown = w[1] == "down";
-				Input.mouseHeld = w[1] == "down" || w[1] == "hold";
-				Input.mouseUp = w[1] == "up";
+			} else if (words[0] == "mouse") {
+				Input.mousePosition = new Vector3(numbers[0], numbers[1], 0);
+				Input.mouseDown = words[1] == "down";
+				Input.mouseHeld = words[1] == "down" || words[1] == "hold";
+				Input.mouseUp = words[1] == "up";
 			} else {
-				var phase = Enum.Parse<TouchPhase>(w[2], true);
-				touches.Add(new Touch { fingerId = int.Parse(w[1]), phase = phase, position = new Vector2(n[0], n[1]), deltaPosition = new Vector2(n[2], n[3]) });
+				var phase = Enum.Parse<TouchPhase>(words[2], true);
+				touches.Add(new Touch { fingerId = int.Parse(words[1]), phase = phase, position = new Vector2(numbers[0], numbers[1]), deltaPosition = new Vector2(numbers[2], numbers[3]) });
 			}
 		}
 		Input.touches = touches.ToArray();
