@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The jobs of shared/jobs.md on the example's scene. The stand-in's scene is shared state, so the tests
+/// The game's jobs, run on the example's scene. The stand-in's scene is shared state, so the tests
 /// stand in one class, which xunit runs one test at a time.
 /// </summary>
 public class GameTests {
@@ -52,14 +52,14 @@ public class GameTests {
 		foreach (var kisser in Program.kissers) {
 			var renderer = kisser.GetComponentInChildren<TongueRendererSimple>();
 			var segments = Segments(kisser);
-			Assert.Equal(20, segments.Length);
+			Assert.Equal(renderer.numSegments, segments.Length);
 			Assert.All(segments.Select(s => s.GetComponentInChildren<TongueCollider>()), c => {
 				Assert.Same(kisser, c.kisser);
 				Assert.Same(kisser.GetTongue(), c.tongue);
 			});
 			float from = renderer.tongueBase.position.x, to = renderer.tongueTip.position.x;
 			Assert.Equal(from, segments[0].transform.position.x);
-			Assert.Equal(from + (to - from) * 0.95f, segments[19].transform.position.x, 4);
+			Assert.Equal(from + (to - from) * 0.95f, segments.Last().transform.position.x, 4);
 		}
 	}
 
